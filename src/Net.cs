@@ -252,6 +252,7 @@ namespace DHCPDiscoverer
                         // ReuseAddress lets this socket and the long-lived receive socket share
                         // the same IP:68 binding.
                         m_SendSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
+                        m_SendSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
                     }
                     catch
                     {

@@ -13,19 +13,11 @@ namespace DHCPDiscoverer.Tests
     {
         const string Offered = "Your (client) IP address: ";
 
-        static Socket BindExclusive(int port)
+        static Socket BindExclusive()
         {
             Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             socket.ExclusiveAddressUse = true;
-            try
-            {
-                socket.Bind(new IPEndPoint(IPAddress.Parse(RunningForm.ClientIp), port));
-            }
-            catch
-            {
-                socket.Close();
-                throw;
-            }
+            socket.Bind(new IPEndPoint(IPAddress.Parse(RunningForm.ClientIp), 68));
             return socket;
         }
 
@@ -82,11 +74,11 @@ namespace DHCPDiscoverer.Tests
             RunningForm run = new RunningForm();
             run.Discover();
             run.WaitFor(Offered, 1);
-            Assert.Throws<SocketException>(() => BindExclusive(68).Close());
+            Assert.Throws<SocketException>(() => BindExclusive().Close());
 
             run.Dispose();
 
-            BindExclusive(68).Close();
+            BindExclusive().Close();
         }
 
         [Fact]
@@ -94,7 +86,7 @@ namespace DHCPDiscoverer.Tests
         {
             using (RunningForm run = new RunningForm())
             {
-                using (BindExclusive(68))
+                using (BindExclusive())
                 {
                     run.Discover();
                     run.WaitFor("Socket exception! ", 1);

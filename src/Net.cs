@@ -370,8 +370,8 @@ namespace DHCPDiscoverer
             int recvLen = 0;
             int totalRecv = 0;
 
-            // In theory, DHCP message could be fragmented across multiple IP packets - 
-            // this loop ensures that, so no ParseDhcpMsg is called without full DHCP message 
+            // IP reassembles a fragmented DHCP message before ReceiveFrom returns it; each
+            // datagram is checked, so no ParseDhcpMsg is called without full DHCP message
             do
             {                
                 try
@@ -385,10 +385,9 @@ namespace DHCPDiscoverer
                     break;
                 }
 
-                // Clamped to the buffer size (1152) so the length passed to the checks never
-                // exceeds the buffer. Each ReceiveFrom writes from offset 0, so the accumulated
-                // count does not track a contiguous message.
-                totalRecv = Math.Min(totalRecv + recvLen, buffer.Length);
+                // Each ReceiveFrom writes a whole datagram from offset 0, so only its own length
+                // is judged; bytes left by an earlier, longer datagram lie past it.
+                totalRecv = recvLen;
 
                 if (isFullMsgReceived(buffer, totalRecv))
                 {
@@ -453,6 +452,16 @@ namespace DHCPDiscoverer
 
             for (int i = optionStart; i <= optionsEnd; i++)
             {
+                // End option: what follows it is padding or leftover bytes
+                if (options[i] == 255)
+                {
+                    break;
+                }
+                // Pad option is a single byte without a length
+                if (options[i] == 0)
+                {
+                    continue;
+                }
                 // Option code, length field and option data must lie within the received message
                 if (i + 1 > optionsEnd || i + 1 + options[i + 1] > optionsEnd)
                 {

@@ -125,9 +125,13 @@ namespace DHCPDiscoverer.Tests
                 Assert.EndsWith("Received DHCP Response from " + RunningForm.ClientIp + "\n", log);
 
                 // An offer whose options have no end option.
-                server.SendTo(Reply(53, 1, 2, 51, 4, 0, 0, 14, 16), client);
+                server.SendTo(Reply(new byte[] { 53, 1, 2 }.Concat(Enumerable.Repeat((byte)1, 400)).ToArray()), client);
                 Thread.Sleep(1000);
                 Assert.Equal(log, run.Log);
+
+                // A whole, shorter offer right after it is judged and parsed on its own bytes.
+                server.SendTo(Reply(53, 1, 2, 1, 4, 255, 255, 255, 0, 255), client);
+                Assert.EndsWith("Subnet Mask: 255.255.255.0\n" + Offered + "10.77.0.60\n", run.WaitFor(Offered, 2));
             }
         }
 

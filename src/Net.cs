@@ -163,9 +163,9 @@ namespace DHCPDiscoverer
                 m_SendSocket.Close();
             }
 
-            foreach (Socket recvSocq in m_RecvSockets)
+            foreach (Socket recvSocket in m_RecvSockets)
             {
-                recvSocq.Close();
+                recvSocket.Close();
             }
 
             foreach (Thread recvThr in m_RecvThreads)
@@ -304,15 +304,15 @@ namespace DHCPDiscoverer
                         // started before the discover goes out, so an early offer is not missed.
                         if (!m_RecvThreadsStarted)
                         {
-                            Socket recvSocq = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-                            recvSocq.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
-                            recvSocq.Bind(bindSendEP);
-                            m_RecvSockets.Add(recvSocq);
+                            Socket recvSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                            recvSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
+                            recvSocket.Bind(bindSendEP);
+                            m_RecvSockets.Add(recvSocket);
 
                             Thread recvThr = new Thread(Receive);
                             recvThr.IsBackground = true;
                             m_RecvThreads.Add(recvThr);
-                            recvThr.Start(recvSocq);
+                            recvThr.Start(recvSocket);
                         }
                     }
                     catch
@@ -363,7 +363,7 @@ namespace DHCPDiscoverer
 
         private void Receive(object obj)
         {
-            Socket recvSocq = (Socket)obj;
+            Socket recvSocket = (Socket)obj;
             byte[] buffer = new byte[MAX_DHCP_MESSAGE_LEN];
             IPEndPoint ep = new IPEndPoint(IPAddress.Any, 0);
             EndPoint anyIp = (EndPoint)ep;
@@ -378,7 +378,7 @@ namespace DHCPDiscoverer
                 {
                     // Blocks until a datagram arrives. The sender's endpoint is written into anyIp
                     // and used for the log line.
-                    recvLen = recvSocq.ReceiveFrom(buffer, buffer.Length, SocketFlags.None, ref anyIp);
+                    recvLen = recvSocket.ReceiveFrom(buffer, buffer.Length, SocketFlags.None, ref anyIp);
                 }
                 catch
                 {

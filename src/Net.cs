@@ -19,7 +19,7 @@ namespace DHCPDiscoverer
         Socket m_SendSocket;
         List<Socket> m_RecvSockets = new List<Socket>();
         int DHCP_HEADER_LEN = 236;
-        int MAGIC_COOKIE = 4;
+        int MAGIC_COOKIE_LEN = 4;
         int DHCP_HEADER_AND_MAGIC_COOKIE_LEN;
         int MAX_DHCP_MESSAGE_LEN = 1152;
         int DHCPDISCOVER_OPTIONS_LEN = 24;
@@ -34,7 +34,7 @@ namespace DHCPDiscoverer
 
         public Net(Form1 form, NetworkInterfaces nics)
         {
-            DHCP_HEADER_AND_MAGIC_COOKIE_LEN = DHCP_HEADER_LEN + MAGIC_COOKIE;
+            DHCP_HEADER_AND_MAGIC_COOKIE_LEN = DHCP_HEADER_LEN + MAGIC_COOKIE_LEN;
             m_Form = form;
             m_Nics = nics;
             // 236 header + 4 cookie + 24 option bytes = 264 bytes, which covers indices 0..263

@@ -365,8 +365,7 @@ namespace DHCPDiscoverer
         {
             Socket recvSocket = (Socket)obj;
             byte[] buffer = new byte[MAX_DHCP_MESSAGE_LEN];
-            IPEndPoint ep = new IPEndPoint(IPAddress.Any, 0);
-            EndPoint anyIp = (EndPoint)ep;
+            EndPoint senderEP = new IPEndPoint(IPAddress.Any, 0);
             int recvLen = 0;
             int totalRecv = 0;
 
@@ -376,9 +375,9 @@ namespace DHCPDiscoverer
             {                
                 try
                 {
-                    // Blocks until a datagram arrives. The sender's endpoint is written into anyIp
+                    // Blocks until a datagram arrives. The sender's endpoint is written into senderEP
                     // and used for the log line.
-                    recvLen = recvSocket.ReceiveFrom(buffer, buffer.Length, SocketFlags.None, ref anyIp);
+                    recvLen = recvSocket.ReceiveFrom(buffer, buffer.Length, SocketFlags.None, ref senderEP);
                 }
                 catch
                 {
@@ -394,7 +393,7 @@ namespace DHCPDiscoverer
                     // Log
                     m_Form.Invoke(
                         new LogDelgate(m_Form.AppendText),
-                        Environment.NewLine + "Received DHCP Response from " + ((IPEndPoint)anyIp).Address.ToString() + Environment.NewLine,
+                        Environment.NewLine + "Received DHCP Response from " + ((IPEndPoint)senderEP).Address.ToString() + Environment.NewLine,
                         Color.DarkGreen,
                         10f,
                         true
@@ -703,7 +702,7 @@ namespace DHCPDiscoverer
                         }
                         m_Form.Invoke(
                             new LogDelgate(m_Form.AppendText),
-                            (((float)BitConverter.ToUInt32(holder, 0) / 3600)).ToString("0.00") + "h",
+                            ((float)BitConverter.ToUInt32(holder, 0) / 3600).ToString("0.00") + "h",
                             Color.Black,
                             10f,
                             true

@@ -277,8 +277,6 @@ namespace DHCPDiscoverer
                     IPEndPoint bindSendEP = new IPEndPoint(IPAddress.Parse(m_Nics.getIpFromName(name)), recvPort);
                     try
                     {
-                        destEP = new IPEndPoint(IPAddress.Parse("255.255.255.255"), sendPort);
-                        bindSendEP = new IPEndPoint(IPAddress.Parse(m_Nics.getIpFromName(name)), recvPort);
                         m_SendSocket.Bind(bindSendEP);
                     }
                     catch (System.Net.Sockets.SocketException e)
